@@ -651,7 +651,10 @@ public class MenuController : MonoBehaviour
 	}
 
 	public void UpdateHUDValues(){
-
+		int position=1;
+		foreach(PlayerData player in CommonScript.i.uniquePlayers) if(player.points>CommonScript.i.player.points) position++;
+		txtPoints.text=CommonScript.i.player.points+"";
+		txtPosition.text=position+"";
 	}
 
 	public void CloseNoMoney(){

@@ -54,7 +54,7 @@ public class DailyRewardItem : MonoBehaviour
     {
         claimed.SetActive(_status == 0);
         unclaimed.SetActive(_status == 1);
-        day.SetActive(!(status == 1));
+        day.SetActive(!(_status == 1));
     }
 
     public void Claim()

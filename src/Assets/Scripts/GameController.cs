@@ -559,8 +559,8 @@ public class GameController : MonoBehaviour
 		if (servingPlayer == PLAYER) {
 			Debug.Log("PreparePlayersForServe player");
 			ball.PlaceBall(player.attachPoint);
-			player.playerState = Player.SERVE;
-			playerAI.playerState = Player.RECEIVE;
+			player.playerState = Player.STATE_GO_SERVE;
+			playerAI.playerState = Player.STATE_IDLE;
 			if (servingSide == LEFT) {
 				player.SetPlayerTarget(baseLine1 + Vector3.right * targetDistX + Vector3.back * 0.3f, wayInMovement);
 				//ai team
@@ -575,8 +575,8 @@ public class GameController : MonoBehaviour
 			if (!CommonScript.i.training) {
 				ball.PlaceBall(playerAI.attachPoint);
 			}
-			playerAI.playerState = Player.SERVE;
-			player.playerState = Player.RECEIVE;
+			playerAI.playerState = Player.STATE_GO_SERVE;
+			player.playerState = Player.STATE_IDLE;
 			if (!CommonScript.i.training || (CommonScript.i.training && CommonScript.i.trainingType == 1)) {
 				if (servingSide == RIGHT) {
 					player.SetPlayerTarget(baseLine1 + Vector3.right * targetDistZ + Vector3.back * 1f, wayInMovement);
@@ -658,8 +658,8 @@ public class GameController : MonoBehaviour
 			player.SetPlayerTarget(new Vector3(5.7f, 0, -1), 0.5f);
 			playerAI.SetPlayerTarget(new Vector3(5.7f, 0, 1), 0.5f);
 		}
-		player.playerState = Player.COINTOSS;
-		playerAI.playerState = Player.COINTOSS;
+		player.playerState = Player.STATE_GO_TOSS;
+		playerAI.playerState = Player.STATE_GO_TOSS;
 	}
 
 	public void AddScore(int interruption) {
@@ -848,8 +848,8 @@ public class GameController : MonoBehaviour
 		}
 		matchEnded = true;
 		gameInterrupted = false;
-		player.playerState = Player.SERVE;
-		playerAI.playerState = Player.RECEIVE;
+		player.playerState = Player.STATE_GO_SERVE;
+		playerAI.playerState = Player.STATE_IDLE;
 		player.SetPlayerTarget(Vector3.zero, 0.5f);
 		playerAI.SetPlayerTarget(Vector3.zero, 0.5f);
 		UpdateScoreTxt();

@@ -70,7 +70,7 @@ public class Ball : MonoBehaviour {
 	}
 
 	public bool simulateBall = false; 
-	public void SetTarget ( Vector3 _hitPoint, Vector3 _targetPos, float maxHeight, BallType _type, Rect _targetRect, float _coef ) {
+	public void SetTarget ( Vector3 _hitPoint, Vector3 _targetPos, float maxHeight, BallType _type, Rect _targetRect, float _coef = 1 ) {
 		gravityCoef = _coef*1.1F;
 		targetRect = _targetRect;
 		ballType = _type;

@@ -1,0 +1,7 @@
+public enum BallType {
+	SERVE,
+	SMATCH,
+	THROW,
+	FOREHAND,
+	DROP_SHOT
+}
