@@ -12,7 +12,7 @@ namespace Example
 		public const float SERVE_AT = 1.0f;
 		public const float SERVE_END = 1.6f;
 		public const float ELEVATION = 5f;
-		public const float HIT_WINDOW = 0.2f;
+		public const float HIT_WINDOW = 0.4f;
 
 		// The stroke clips by phase: the time from the clip's start to the ball's hit, at normal speed.
 		static readonly Dictionary<int, float> strokes = new Dictionary<int, float> {

@@ -448,7 +448,7 @@ namespace Example
 			Player player = go.AddComponent<Player>();
 			player.AI = ai;
 			player.hitPoint = Make("hitPoint", go.transform).transform;
-			player.hitPoint.localPosition = Vector3.up;
+			player.hitPoint.localPosition = Vector3.up * 1.4f;
 			player.attachPoint = Make("attachPoint", go.transform).transform;
 			player.attachPoint.localPosition = new Vector3(0.3f, 1.2f, 0.3f);
 			player.tIK = Make("tIK", go.transform).transform;
