@@ -9,8 +9,8 @@ namespace Example
 	{
 		public const int SERVE = 88710;
 		public const float THROW_AT = 0.2f;
-		public const float SERVE_AT = 1.0f;
-		public const float SERVE_END = 1.6f;
+		public const float SERVE_AT = 1.35f;
+		public const float SERVE_END = 1.9f;
 		public const float ELEVATION = 5f;
 		public const float HIT_WINDOW = 0.4f;
 
