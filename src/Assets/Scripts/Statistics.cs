@@ -8,10 +8,8 @@ public class Statistics : MonoBehaviour {
 	private const int SLAM_SETS = 4;
 	private const int SKILLS = 4;
 	private const int SKILL_LEVELS = 5;
-	private const float SCROLL_DUMPER = 100;
 
 	private float itemH = 0.42251f;
-	private float startY;
 	private List<StatisticItem> items;
 
 	private string[][] groups = {
@@ -23,7 +21,6 @@ public class Statistics : MonoBehaviour {
 	};
 
 	void Awake () {
-		startY = content.localPosition.y;
 		items = new List<StatisticItem>();
 		foreach (string[] group in groups) {
 			foreach (string id in group) {
@@ -46,7 +43,6 @@ public class Statistics : MonoBehaviour {
 				row++;
 			}
 		}
-		content.localPosition = new Vector3(content.localPosition.x, startY, content.localPosition.z);
 	}
 
 	int GetMax (string _id) {
@@ -54,13 +50,5 @@ public class Statistics : MonoBehaviour {
 		if (_id == LString.TRAININGS_COMPLETED) return SKILLS * SKILL_LEVELS;
 		if (_id == LString.ACCURACY_TRAININGS_COMPLETED || _id == LString.POWER_TRAININGS_COMPLETED || _id == LString.ENDURANCE_TRAININGS_COMPLETED || _id == LString.SPEED_TRAININGS_COMPLETED) return SKILL_LEVELS;
 		return 0;
-	}
-
-	void Update () {
-		MenuController menuController = CommonScript.i.menuController;
-		if (menuController.touchPos.x >= 0 && menuController.lastTouchPos.x >= 0) {
-			float y = Mathf.Clamp(content.localPosition.y + (menuController.touchPos.y - menuController.lastTouchPos.y) / SCROLL_DUMPER, startY, startY + itemH * (items.Count - 1));
-			content.localPosition = new Vector3(content.localPosition.x, y, content.localPosition.z);
-		}
 	}
 }
