@@ -22,14 +22,14 @@ namespace Tests
 			Assert.Equal(CommonScript.GAME_CAREER, Common.gameType);
 			Assert.Equal(PlayerPrefs.GetInt("rosterID0"), Common.enemyID);
 			Do("key=E", "Result.Continue", "wait=2");
-			Assert.True(Shows(" " + LocalizationManager.i.GetText("ROUND_2")));
+			Assert.True(Shows(" " + Text("ROUND_2")));
 			Assert.Equal(1, PlayerPrefs.GetInt("cup0_playStatus"));
 			Assert.Equal(1, PlayerPrefs.GetInt("cup0_matchWin"));
 			Round("Q");
 			Assert.Equal(1, PlayerPrefs.GetInt("cup0_playStatus"));
 			Assert.Equal(1, PlayerPrefs.GetInt("cup0_matchLost"));
 			Assert.Equal(0, PlayerPrefs.GetInt("cup0_winStreak"));
-			Assert.True(Shows(" " + LocalizationManager.i.GetText("ROUND_2")));
+			Assert.True(Shows(" " + Text("ROUND_2")));
 			for (int r = 1; r < 5; r++) Round("E");
 			Assert.True(Shows("2 800"));
 			Assert.Equal(1, PlayerPrefs.GetInt("cup0_completition"));
@@ -50,7 +50,7 @@ namespace Tests
 			Assert.All(Enumerable.Range(4, 4), c => Assert.Equal(0, PlayerPrefs.GetInt("cup" + c + "_locked")));
 			Assert.Equal(1, PlayerPrefs.GetInt("cup8_locked"));
 			Assert.Equal(2, Common.GetLockedCupTier());
-			Assert.True(Shows(LocalizationManager.i.GetText("WIN_CUP_UNLOCK").Replace("[X]", "3").Replace("[Y]", "2")));
+			Assert.True(Shows(Text("WIN_CUP_UNLOCK").Replace("[X]", "3").Replace("[Y]", "2")));
 			Won(4, 5, 6);
 			Assert.Equal(-1, Common.GetLockedCupTier());
 			Assert.False(Menu.careerLockBanner.gameObject.activeSelf);
@@ -80,7 +80,7 @@ namespace Tests
 			}
 			GameHost.Play(2);
 			Assert.True(Match.trainingCompleted.activeInHierarchy);
-			Assert.True(Shows(LocalizationManager.i.GetText("POWER")));
+			Assert.True(Shows(Text("POWER")));
 			Assert.Equal(1, PlayerPrefs.GetInt("stat1"));
 			Assert.Equal(1, PlayerPrefs.GetInt("TRAININGS_COMPLETED"));
 			Assert.Equal(1, PlayerPrefs.GetInt("POWER_TRAININGS_COMPLETED"));
@@ -137,12 +137,12 @@ namespace Tests
 			Assert.Equal(rounds, ids.Distinct().Count());
 			Assert.True(Shows(Common.uniquePlayers[ids[0]].forename) && Shows(Common.uniquePlayers[ids[0]].surename));
 			Assert.False(Shows(Common.uniquePlayers[ids[1]].forename));
-			Assert.True(Shows(" " + LocalizationManager.i.GetText("ROUND_1")));
-			foreach (string round in coming) Assert.True(Shows(LocalizationManager.i.GetText(round)), round);
+			Assert.True(Shows(" " + Text("ROUND_1")));
+			foreach (string round in coming) Assert.True(Shows(Text(round)), round);
 			PlayerBadge[] badges = Object.FindObjectsOfType<PlayerBadge>();
 			Assert.Equal(rounds, badges.Length);
 			Assert.Equal(rounds - 1, badges.Count(b => b.sprPlayer.spriteName == "player_silhouette"));
-			Assert.True(Shows(LocalizationManager.i.GetText("WIN_ALL_MATCHES").Replace("[X]", "" + rounds)));
+			Assert.True(Shows(Text("WIN_ALL_MATCHES").Replace("[X]", "" + rounds)));
 		}
 
 		// A serve as a finger plays it: a swipe up throws the ball, a touch near the top of the throw sets the serve's power.

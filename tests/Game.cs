@@ -35,6 +35,10 @@ namespace Tests
 			foreach (string step in steps) GameHost.Do(step);
 		}
 
+		protected static string Text (string id) {
+			return LocalizationManager.i.GetText(id);
+		}
+
 		protected static bool Shows (string text) {
 			return GameHost.ScreenText().Contains(text);
 		}

@@ -6,10 +6,6 @@ namespace Tests
 {
 	public class MatchTests : GameTest
 	{
-		static string Text (string id) {
-			return LocalizationManager.i.GetText(id);
-		}
-
 		// A quick match past its intro and the coin toss, the server chosen by the coin.
 		static void StartMatch (bool playerServes) {
 			PastTutorial();

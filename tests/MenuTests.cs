@@ -7,10 +7,6 @@ namespace Tests
 {
 	public class MenuTests : GameTest
 	{
-		static string T (string id) {
-			return LocalizationManager.i.GetText(id);
-		}
-
 		static Color Pixel (int part) {
 			return Common.texture2d.GetPixel(0, part * 9);
 		}
@@ -78,7 +74,7 @@ namespace Tests
 			Assert.Equal(8f, upgrade.dimensions.x, 3);
 			Do("Shop.ConfirmFrame");
 			Assert.Equal("400", Menu.txtPlayerMoney.text);
-			Assert.Equal(T("USING"), shop.strConfirmBtns[0].text);
+			Assert.Equal(Text("USING"), shop.strConfirmBtns[0].text);
 			Assert.False(upgrade.gameObject.activeSelf);
 			Assert.Equal(8f, value.dimensions.x, 3);
 			Do("Shop.FrameNext", "Shop.ConfirmFrame");
@@ -86,12 +82,12 @@ namespace Tests
 			Assert.Equal(400, Common.playerMoney);
 			Do("MenuController.CloseNoMoney", "Shop.FramePrev", "Shop.FramePrev");
 			Assert.Equal("BASIC", shop.strItemType[0].text);
-			Assert.Equal(T("USE"), shop.strConfirmBtns[0].text);
+			Assert.Equal(Text("USE"), shop.strConfirmBtns[0].text);
 			Do("Shop.ConfirmFrame");
-			Assert.Equal(T("USING"), shop.strConfirmBtns[0].text);
+			Assert.Equal(Text("USING"), shop.strConfirmBtns[0].text);
 			Restart();
 			Do("MenuController.ShopClicked", "Shop.FrameNext");
-			Assert.Equal(T("USE"), Menu.shop.strConfirmBtns[0].text);
+			Assert.Equal(Text("USE"), Menu.shop.strConfirmBtns[0].text);
 			Assert.Equal("400", Menu.txtPlayerMoney.text);
 		}
 
@@ -104,10 +100,10 @@ namespace Tests
 			Assert.Equal(Common.customizeData[1].color, Pixel(1));
 			Do("Customize.ConfirmCap");
 			Assert.Equal("0", Menu.txtPlayerMoney.text);
-			Assert.Equal(T("USING"), customize.txtBtn[0].text);
+			Assert.Equal(Text("USING"), customize.txtBtn[0].text);
 			Assert.Equal(new[] { 1, 1, 1 }, new[] { PlayerPrefs.GetInt("cap1"), PlayerPrefs.GetInt("capSelected"), PlayerPrefs.GetInt("CAPS_BOUGHT") });
 			Do("Customize.CapPrev");
-			Assert.Equal(T("USE"), customize.txtBtn[0].text);
+			Assert.Equal(Text("USE"), customize.txtBtn[0].text);
 			Do("Customize.ConfirmCap", "Customize.CapPrev", "Customize.SetSlamOutfit1");
 			Assert.Equal(0, Common.capSelected);
 			Assert.Equal(Common.customizeData[9].color, Pixel(1));
@@ -176,11 +172,11 @@ namespace Tests
 			Assert.Equal(46, rows.Length);
 			string[] groups = { "OVERALL_STATS", "CAREER_STATS", "QUICKPLAY_STATS", "TRAINING_STATS", "GAMES_STATS" };
 			int[] titles = { 0, 10, 20, 30, 36 };
-			for (int g = 0; g < 5; g++) Assert.Equal(T(groups[g]), rows[titles[g]].txtMainTitle.text);
+			for (int g = 0; g < 5; g++) Assert.Equal(Text(groups[g]), rows[titles[g]].txtMainTitle.text);
 			Assert.Equal(5, rows.Count(r => r.txtMainTitle.gameObject.activeSelf));
-			Assert.True(Shows(T("OVERALL_STATS")) && Shows(T("DAILY_REWARDS_RECEIVED")));
+			Assert.True(Shows(Text("OVERALL_STATS")) && Shows(Text("DAILY_REWARDS_RECEIVED")));
 			Assert.Equal(new[] { "100", "200", "0/4", "1" }, new[] { rows[37].txtValue.text, rows[38].txtValue.text, rows[43].txtValue.text, rows[45].txtValue.text });
-			Assert.Equal(T("SLAM_SETS_UNLOCKED"), rows[43].txtTitle.text);
+			Assert.Equal(Text("SLAM_SETS_UNLOCKED"), rows[43].txtTitle.text);
 		}
 
 		[Fact]

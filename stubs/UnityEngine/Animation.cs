@@ -31,7 +31,6 @@ namespace UnityEngine
 		public void SetLookAtPosition (Vector3 lookAtPosition) { this.lookAtPosition = lookAtPosition; }
 		public Vector3 GetIKPosition (AvatarIKGoal goal) { return ikPositions.TryGetValue(goal, out Vector3 p) ? p : Vector3.zero; }
 		public void SetIKPosition (AvatarIKGoal goal, Vector3 goalPosition) { ikPositions[goal] = goalPosition; }
-		public float GetIKPositionWeight (AvatarIKGoal goal) { return ikWeights.TryGetValue(goal, out float w) ? w : 0f; }
 		public void SetIKPositionWeight (AvatarIKGoal goal, float value) { ikWeights[goal] = value; }
 	}
 

@@ -7,12 +7,11 @@ namespace UnityEngine
 	{
 		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		static bool mouseHeld;
-		static Touch[] m_Touches = new Touch[0];
 
 		public static bool simulateMouseWithTouches { get; set; } = true;
 		public static Vector3 mousePosition { get; private set; }
-		public static int touchCount { get { return m_Touches.Length; } }
-		public static Touch[] touches { get { return (Touch[])m_Touches.Clone(); } }
+		public static int touchCount { get { return 0; } }
+		public static Touch[] touches { get { return new Touch[0]; } }
 
 		public static bool GetKeyDown (KeyCode key) { return keysDown.Contains(key); }
 		public static bool GetMouseButton (int button) { return button == 0 && mouseHeld; }
@@ -22,7 +21,6 @@ namespace UnityEngine
 			mousePosition = position;
 		}
 		public static void PressKey (KeyCode key) { keysDown.Add(key); }
-		public static void SetTouches (Touch[] touches) { m_Touches = touches ?? new Touch[0]; }
 
 		internal static void EndFrame () { keysDown.Clear(); }
 
@@ -30,19 +28,14 @@ namespace UnityEngine
 			keysDown.Clear();
 			mouseHeld = false;
 			mousePosition = Vector3.zero;
-			m_Touches = new Touch[0];
 			simulateMouseWithTouches = true;
 			TouchScreenKeyboard.current = null;
 		}
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public TouchPhase phase { get; set; }
 	}
 
 	public enum KeyCode

@@ -16,6 +16,5 @@ namespace UnityEngine
 			if (routine != null && routine.owner == this) Host.Stop(routine);
 		}
 
-		public void StopAllCoroutines () { Host.StopCoroutines(this); }
 	}
 }

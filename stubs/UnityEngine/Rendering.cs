@@ -44,9 +44,7 @@ namespace UnityEngine
 			foreach (KeyValuePair<string, Texture> t in source.textures) textures[t.Key] = t.Value;
 		}
 
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public void SetTexture (string name, Texture value) { textures[name] = value; }
-		public Texture GetTexture (string name) { return textures.TryGetValue(name, out Texture t) ? t : null; }
 	}
 
 	public class Texture : Object

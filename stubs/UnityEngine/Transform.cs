@@ -109,7 +109,6 @@ namespace UnityEngine
 			return t;
 		}
 
-		public Transform GetChild (int index) { return children[index]; }
 
 		public IEnumerator GetEnumerator () { return children.ToArray().GetEnumerator(); }
 	}

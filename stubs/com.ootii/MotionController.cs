@@ -92,10 +92,6 @@ namespace com.ootii.Actors.AnimationControllers {
 			isTargetMovementSet = true;
 		}
 
-		public void ClearTarget () {
-			isTargetMovementSet = false;
-		}
-
 		public void SetTargetRotation (Quaternion rRotation) {
 			targetRotation = rRotation;
 			isTargetRotationSet = true;

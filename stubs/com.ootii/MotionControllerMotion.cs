@@ -8,21 +8,12 @@ namespace com.ootii.Actors.AnimationControllers {
 		protected bool mIsStartable;
 		protected internal MotionController mMotionController;
 		protected internal MotionControllerLayer mMotionLayer;
-		bool isActive;
 
 		public MotionControllerMotion () {
 		}
 
 		public MotionControllerMotion (MotionController rController) {
 			mMotionController = rController;
-		}
-
-		public bool IsActive {
-			get { return isActive; }
-		}
-
-		public MotionControllerLayer MotionLayer {
-			get { return mMotionLayer; }
 		}
 
 		public virtual void Initialize () {
@@ -44,12 +35,10 @@ namespace com.ootii.Actors.AnimationControllers {
 		}
 
 		public virtual bool Activate (MotionControllerMotion rPrevMotion) {
-			isActive = true;
 			return true;
 		}
 
 		public virtual void Deactivate () {
-			isActive = false;
 			if (mMotionLayer != null && mMotionLayer.ActiveMotion == this) {
 				mMotionLayer.ActiveMotion = null;
 			}
