@@ -39,6 +39,22 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ACareerRoundIsPlayedFromTheCoinTossToTheResultAndBooked () {
+			PastTutorial();
+			Do("MenuController.CareerClicked", "ScriptCup[4].Clicked", "CareerRoster.StartGame", "wait=3");
+			Assert.True(Shows(Common.cupData[0].Title) && Shows(Text("ROUND_1")));
+			Do("wait=7");
+			Toss(true);
+			PlayOut(300);
+			CupData cup = Common.cupData[0];
+			Assert.True(Shows(Text(cup.MatchWin == 1 ? "MATCH_WON" : "MATCH_LOST")));
+			Assert.Equal(1, cup.MatchWin + cup.MatchLost);
+			Assert.Equal(cup.MatchWin, cup.PlayStatus);
+			Do("Result.Continue", "wait=2");
+			Assert.Equal(MenuController.MODE_CAREER_ROSTER, Menu.mode);
+		}
+
+		[Fact]
 		public void QuickPlayStartsAFriendlyMatchWithTheChosenOpponentDifficultyAndCourt () {
 			PastTutorial();
 			Do("MenuController.StartQuickGame", "QuickMatch.DifficultyNext", "QuickMatch.OpponentNext", "MenuController.LoadNextCourt");
