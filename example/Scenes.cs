@@ -370,11 +370,11 @@ namespace Example
 			Add<tk2dSprite>("serving_1", game.scoreTable);
 			Add<tk2dSprite>("serving_2", game.scoreTable);
 			for (int j = 1; j <= 2; j++) for (int i = 1; i <= 6; i++) Text("TextMesh", Add<tk2dSprite>("score_" + j + "_" + i, game.scoreTable).transform);
-			game.messageBg = Animated("messageBg", ui);
+			game.messageBg = Add<AnimatedUI>("messageBg", ui);
 			game.messageBg.gameObject.AddComponent<tk2dSprite>();
-			game.messageTxt = Animated("messageTxt", ui);
+			game.messageTxt = Add<AnimatedUI>("messageTxt", ui);
 			game.messageTxt.gameObject.AddComponent<tk2dTextMesh>();
-			game.scoreMessage = Animated("scoreMessage", ui);
+			game.scoreMessage = Add<AnimatedUI>("scoreMessage", ui);
 			game.scoreMessage.gameObject.AddComponent<tk2dSprite>();
 			game.scoreMessageTxt = Text("txtScoreMessage", game.scoreMessage.transform);
 
@@ -463,10 +463,6 @@ namespace Example
 			Transform t = Make(name, parent).transform;
 			t.localPosition = new Vector3(x, 0, z);
 			return t;
-		}
-
-		static AnimatedUI Animated (string name, Transform parent) {
-			return Add<AnimatedUI>(name, parent);
 		}
 
 		static AudioClip Clip (string name) {
