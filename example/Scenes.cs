@@ -159,15 +159,14 @@ namespace Example
 			} else {
 				cup.sprLockedFg = Alpha("lockedFg", t).gameObject.AddComponent<tk2dSprite>();
 				cup.sprLockedIcon = Alpha("lockedIcon", t).gameObject.AddComponent<tk2dSprite>();
-				Hidden("cupIconFinished", t).AddComponent<tk2dSprite>();
+				Panel<tk2dSprite>("cupIconFinished", t);
 				Hidden("goldFrame", t);
 			}
 			return cup;
 		}
 
 		static Transform Roster (Transform r, Transform prefabs) {
-			CareerRoster roster = Add<CareerRoster>("careerRoster", r);
-			roster.gameObject.SetActive(false);
+			CareerRoster roster = Panel<CareerRoster>("careerRoster", r);
 			roster.gameObject.AddComponent<RosterIntro>();
 			Transform t = roster.transform;
 			Make("scroll", t);
@@ -190,8 +189,7 @@ namespace Example
 		}
 
 		static Transform Customization (Transform r) {
-			Customize customize = Add<Customize>("customization", r);
-			customize.gameObject.SetActive(false);
+			Customize customize = Panel<Customize>("customization", r);
 			Transform t = customize.transform;
 			Transform player = Make("player", t).transform;
 			Add<MeshRenderer>("lod0", player);
@@ -216,8 +214,7 @@ namespace Example
 		}
 
 		static CustomizeCharacter Character (Transform r) {
-			CustomizeCharacter character = Add<CustomizeCharacter>("customizeCharacter", r);
-			character.gameObject.SetActive(false);
+			CustomizeCharacter character = Panel<CustomizeCharacter>("customizeCharacter", r);
 			Transform t = character.transform;
 			character.txtTitle = Text("txtTitle", t);
 			Label("FIRST_NAME", t);
@@ -233,16 +230,14 @@ namespace Example
 		}
 
 		static Training TrainingPanel (Transform r) {
-			Training training = Add<Training>("training", r);
-			training.gameObject.SetActive(false);
+			Training training = Panel<Training>("training", r);
 			Transform t = training.transform;
 			Transform table1 = Make("Table1", t).transform;
 			training.sprBarValue = new tk2dSlicedSprite[4];
 			training.sprBarUpgrade = new tk2dSlicedSprite[4];
-			string[] skills = { "ACCURACY", "POWER", "ENDURANCE", "SPEED" };
 			for (int i = 0; i < 4; i++) {
 				Transform item = Make("item" + (i + 1), table1).transform;
-				Label(skills[i], item);
+				Label(CommonScript.i.TRAINING_PREFIX[i], item);
 				training.sprBarValue[i] = Add<tk2dSlicedSprite>("barValue", item);
 				training.sprBarUpgrade[i] = Add<tk2dSlicedSprite>("barUpgrade", item);
 				Text("Text", Add<tk2dSlicedSprite>("ButtonGraphic", Make("BtnTrain", item).transform).transform);
@@ -258,8 +253,7 @@ namespace Example
 		}
 
 		static Shop ShopPanel (Transform r) {
-			Shop shop = Add<Shop>("shop", r);
-			shop.gameObject.SetActive(false);
+			Shop shop = Panel<Shop>("shop", r);
 			Transform t = shop.transform;
 			shop.racket = RacketModel(t);
 			shop.strItemType = new tk2dTextMesh[4];
@@ -267,14 +261,13 @@ namespace Example
 			shop.strConfirmBtns = new tk2dTextMesh[4];
 			Transform table = Make("table_bg", t).transform;
 			string[] parts = { "FRAME", "GRIP", "STRINGS", "DAMPENER" };
-			string[] skills = { "ACCURACY", "POWER", "ENDURANCE", "SPEED" };
 			for (int i = 0; i < 4; i++) {
 				Label(parts[i], t);
 				shop.strItemType[i] = Text("txtItemType" + i, t);
 				shop.confirmBtns[i] = Add<tk2dSlicedSprite>("btnConfirm" + i, t);
 				shop.strConfirmBtns[i] = Text("txtConfirm", shop.confirmBtns[i].transform);
 				Transform bar = Make("item" + (i + 1), table).transform;
-				Label(skills[i], bar);
+				Label(CommonScript.i.TRAINING_PREFIX[i], bar);
 				Add<tk2dSlicedSprite>("barBg", bar).dimensions = new Vector2(105, 20);
 				Add<tk2dSlicedSprite>("barValue", bar);
 				Add<tk2dSlicedSprite>("barUpgrade", bar);
@@ -294,9 +287,9 @@ namespace Example
 			StatisticItem row = Add<StatisticItem>("statisticRow", prefabs);
 			Transform t = row.transform;
 			row.txtTitle = Text("txtTitle", t);
-			row.txtMainTitle = Hidden("txtMainTitle", t).AddComponent<tk2dTextMesh>();
+			row.txtMainTitle = Panel<tk2dTextMesh>("txtMainTitle", t);
 			row.txtValue = Text("txtValue", t);
-			row.sprTitleBg = Hidden("titleBg", t).AddComponent<tk2dSprite>();
+			row.sprTitleBg = Panel<tk2dSprite>("titleBg", t);
 			row.sprBg = Add<tk2dSprite>("bg", t);
 			row.separator = Hidden("separator", t).transform;
 			return row.gameObject;
@@ -405,8 +398,7 @@ namespace Example
 			game.btnPause = Hidden("btnPause", ui);
 			game.pauseMenu = Hidden("pauseMenu", ui);
 			foreach (string id in new string[] { "PAUSE", "RESUME", "RETRY", "FORFEIT" }) Label(id, game.pauseMenu.transform);
-			Result result = Add<Result>("result", ui);
-			result.gameObject.SetActive(false);
+			Result result = Panel<Result>("result", ui);
 			result.txtResult = Text("txtResult", result.transform);
 			result.txtScore = Text("txtScore", result.transform);
 			result.txtMoney = Text("txtMoney", result.transform);
@@ -423,8 +415,7 @@ namespace Example
 			game.txtTrainingCompletedStat = Text("txtTrainingCompletedStat", game.trainingCompleted.transform);
 			game.txtTrainingStatResult = Text("txtTrainingStatResult", game.trainingCompleted.transform);
 
-			Tutorial tutorial = Add<Tutorial>("tutorial", ui);
-			tutorial.gameObject.SetActive(false);
+			Tutorial tutorial = Panel<Tutorial>("tutorial", ui);
 			tutorial.txt = Text("txt", tutorial.transform);
 			tutorial.sprHand = Add<tk2dSprite>("hand", tutorial.transform);
 			tutorial.p1 = Make("p1", tutorial.transform).transform;
@@ -494,6 +485,11 @@ namespace Example
 
 		static T Add<T> (string name, Transform parent) where T : Component {
 			return Make(name, parent).AddComponent<T>();
+		}
+
+		// A panel or prefab part that the game shows when its time comes.
+		static T Panel<T> (string name, Transform parent) where T : Component {
+			return Hidden(name, parent).AddComponent<T>();
 		}
 
 		static tk2dTextMesh Text (string name, Transform parent) {
