@@ -456,8 +456,9 @@ namespace Example
 			return t;
 		}
 
+		// A silent clip of one sample: Unity refuses to create one of none.
 		static AudioClip Clip (string name) {
-			return AudioClip.Create(name, 0, 1, 44100, false);
+			return AudioClip.Create(name, 1, 1, 44100, false);
 		}
 
 		static AudioClip[] Clips (string name, int count) {

@@ -1,3 +1,4 @@
+using com.ootii.Actors.AnimationControllers;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -181,6 +182,17 @@ namespace Tests
 			for (int i = 0; i < 40 && !Match.ball.playerShot; i++) GameHost.Play(0.05f);
 			Assert.True(Match.ball.playerShot);
 			Assert.Equal(Player.STATE_RECEIVING_RETURN, Match.playerAI.playerState);
+		}
+
+		// A swipe made late, the ball on the forehand side, is the short forehand on the legs, not the arm's alone.
+		[Fact]
+		public void ALateForehandReturnTakesTheShortForehandStroke () {
+			StartMatch(false);
+			Punch stroke = Match.player.mMotionController.GetMotion(0, "Punch", false) as Punch;
+			Punch armStroke = Match.player.mMotionController.GetMotion(1, "Punch", false) as Punch;
+			for (int i = 0; i < 400 && !(Match.player.playerState == Player.STATE_RECEIVING_SERVE && armStroke.SELECTED_PHASE == 88500 && Match.ball.TimeToDistance(Match.ball.DistanceToPoint(Match.playerTarget.position)) < 0.5f); i++) GameHost.Play(0.05f);
+			GameHost.Swipe(0, 200);
+			Assert.Equal(88501, stroke.SELECTED_PHASE);
 		}
 
 		// Plays until the score changes.

@@ -384,7 +384,7 @@ public class Player : MonoBehaviour{
 		} else if (tennisShots.SELECTED_PHASE == 88500) {
 			for (int i = 0; i < forehands.Length; i++) {
                 if (forehands[i].layer == 0) {
-					if (!mMotionController.IsTargetMovementSet && timeToShot <= forehands[i].duration && timeToShot > forehands[0].duration * 0.3f) {
+					if (!mMotionController.IsTargetMovementSet && timeToShot <= forehands[i].duration && timeToShot > forehands[i].duration * 0.3f) {
 						animHitDuration = forehands[i].duration;
 						animationLayer = 0;
 						return forehands[i].animID;
