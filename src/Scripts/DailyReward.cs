@@ -24,8 +24,8 @@ public class DailyReward : MonoBehaviour
 
     void Init()
     {
-        startX = (float)7 * itemW * 0.5f - itemW * 0.5f;
-        startY = (float)3 * itemH * 0.5f - itemH * 0.5f;
+        startX = 7 * itemW * 0.5f - itemW * 0.5f;
+        startY = 3 * itemH * 0.5f - itemH * 0.5f;
 
         GameObject rwItem;
         int day;

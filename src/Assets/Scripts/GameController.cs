@@ -296,7 +296,7 @@ public class GameController : MonoBehaviour
 			}
 			txtIntroMatchTier.text = matchTier[CommonScript.i.cupData[CommonScript.i.activeCup].PlayStatus];
 		} else if (CommonScript.i.gameType == CommonScript.GAME_QUICK) {
-			txtIntroLocation1.text = LocalizationManager.i.GetText("QUICK_MATCH") + string.Empty;
+			txtIntroLocation1.text = LocalizationManager.i.GetText("QUICK_MATCH");
 			txtIntroLocation2.text = string.Empty;
 			txtIntroMatchTier.text = LocalizationManager.i.GetText("FRIENDLY_MATCH");
 		}
@@ -522,7 +522,7 @@ public class GameController : MonoBehaviour
 				messageTxt.gameObject.SetActive(false);
 				listMessageTxt.RemoveAt(0);
 				if (listMessageTxt.Count > 0) {
-					messageTxt.GetComponent<tk2dTextMesh>().text = (string)listMessageTxt[0];
+					messageTxt.GetComponent<tk2dTextMesh>().text = listMessageTxt[0];
 					messageTxt.Show();
 					messageBg.Show();
 				}
@@ -917,7 +917,7 @@ public class GameController : MonoBehaviour
 	public void SetGameMessage(string _msg) {
 		listMessageTxt.Add(_msg);
 		if (listMessageTxt.Count == 1) {
-			messageTxt.GetComponent<tk2dTextMesh>().text = (string)listMessageTxt[0];
+			messageTxt.GetComponent<tk2dTextMesh>().text = listMessageTxt[0];
 			messageTxt.Show();
 			messageBg.Show();
 		}
@@ -935,7 +935,7 @@ public class GameController : MonoBehaviour
 	}
 
 	public void AddTempBall(Ball ballScript) {
-		_tmpBall = Instantiate(tempBall, ballScript.transform.position, ballScript.transform.rotation) as GameObject;
+		_tmpBall = Instantiate(tempBall, ballScript.transform.position, ballScript.transform.rotation);
 		_tmpBall.GetComponent<TempBall>().SetValues(Vector3.up * ballScript.sinMax * 3, ballScript.shotDirection, ballScript.shotSpeed);
 		ballScript.Interrupt();
 	}

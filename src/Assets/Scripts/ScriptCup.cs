@@ -113,8 +113,7 @@ public class ScriptCup : MonoBehaviour {
 		txtPrize.color = textColor[court];
 		sprCorner.color = cornerColor[court];
 
-		Color color = (Color)cornerColor[court];
-		clippedBg.color = color;
+		clippedBg.color = cornerColor[court];
 
 		txtEntryValue.text = FormatToMoney(entry);
 		txtPrizeValue.text = FormatToMoney(prize);
@@ -129,8 +128,7 @@ public class ScriptCup : MonoBehaviour {
 		txtPrize.color = textColor[court];
 		sprCorner.color = cornerColor[court];
 
-		Color color = (Color)cornerColor[court];
-		clippedBg.color = color;
+		clippedBg.color = cornerColor[court];
 
 		txtEntryValue.text = FormatToMoney(entry);
 		txtPrizeValue.text = FormatToMoney(prize);
@@ -157,7 +155,7 @@ public class ScriptCup : MonoBehaviour {
 		txtPrize.color = textColor[data.CourtType];
 		sprCorner.color = cornerColor[data.CourtType];
 
-		Color color = (Color)cornerColor[data.CourtType];
+		Color color = cornerColor[data.CourtType];
 		color.a = 0.30f;
 		clippedBg.color = color;
 

@@ -258,7 +258,7 @@ public class Shop : MonoBehaviour {
 		{
 			confirmBtns[3].SetSprite("quick_play_button_orange");
 			strConfirmBtns[3].color = Color.white;
-			strConfirmBtns[3].text = GetMoneyString(CommonScript.i.dampenerPrice[dampener]);;
+			strConfirmBtns[3].text = GetMoneyString(CommonScript.i.dampenerPrice[dampener]);
 		}
 		else if (CommonScript.i.playerDampeners[dampener] == 1)
 		{
@@ -439,7 +439,7 @@ public class Shop : MonoBehaviour {
 
 	string GetMoneyString(int _value)
 	{
-		return "$ " + string.Format("{0:##,#####,####}", _value).Replace(",", " ").Replace(".", " "); ;
+		return "$ " + string.Format("{0:##,#####,####}", _value).Replace(",", " ").Replace(".", " ");
 	}
 
 	public void UpdateBarValues()

@@ -406,9 +406,6 @@ public class Player : MonoBehaviour{
 
 	void UpdateShot() {
         if (!shotPossible) return;
-
-        Vector2 v1 = new Vector2(hitPoint.position.x, hitPoint.position.z);
-        Vector2 v2 = new Vector2(gameController.ball.transform.position.x, gameController.ball.transform.position.z);
         
         if (Vector3.Distance(hitPoint.position, gameController.ball.transform.position) < ballDistanceHit){
             BallHit(1);

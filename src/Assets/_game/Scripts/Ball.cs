@@ -469,7 +469,7 @@ public class Ball : MonoBehaviour {
 
 
 	public bool IsBallInRect ( Rect _rect ) {
-		return _rect.Contains ( (Vector3)new Vector2(transform.position.x, transform.position.z), true );
+		return _rect.Contains ( new Vector2(transform.position.x, transform.position.z), true );
 	}
 
 

@@ -60,7 +60,7 @@ public class CareerRoster : MonoBehaviour {
 		menuMinX = (menuMaxX * 2 * -1 - matchesCount * 2.9f ) - 0.34f;
 		
 		for ( int i = 0; i < matchesCount; i++ ) {
-			tmpPlayerBadge = (GameObject)Object.Instantiate ( playerBadgePrefab, Vector3.zero, Quaternion.identity );
+			tmpPlayerBadge = Object.Instantiate ( playerBadgePrefab, Vector3.zero, Quaternion.identity );
 			tmpPlayerBadge.transform.parent = scroll;
 			tmpPlayerBadge.transform.localPosition = Vector3.right * (i*2.9f);
 			
@@ -99,7 +99,7 @@ public class CareerRoster : MonoBehaviour {
 			};
 		}
 		
-		tournamentProgress = (int)CommonScript.i.cupData[CommonScript.i.activeCup].PlayStatus;
+		tournamentProgress = CommonScript.i.cupData[CommonScript.i.activeCup].PlayStatus;
 		InitPlayers();
 		
 		alphaTitle.setAlpha ( 0 );
