@@ -140,7 +140,7 @@ public class CustomizeCharacter : MonoBehaviour
         {
             CommonScript.i.menuController.customizeCharacter.gameObject.SetActive(false);
             CommonScript.i.menuController.menuBtns.gameObject.SetActive(true);
-            CommonScript.i.menuController.mode = 0;
+            CommonScript.i.menuController.mode = MenuController.MODE_MAIN_MENU;
             CommonScript.i.SaveBool("CharacterCreated", true);
             CommonScript.i.SaveDateTime("lastReward", DateTime.Now.AddDays(-1));
         }

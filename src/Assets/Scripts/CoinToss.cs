@@ -47,10 +47,10 @@ public class CoinToss : MonoBehaviour {
 		}
 
 		if( add==side ){
-			CommonScript.i.gameController.servingPlayer = 0;
+			CommonScript.i.gameController.servingPlayer = GameController.PLAYER;
 			txt1.text = LocalizationManager.i.GetText("SERVING");
 		} else {
-			CommonScript.i.gameController.servingPlayer = 1;
+			CommonScript.i.gameController.servingPlayer = GameController.AI;
 			txt1.text = LocalizationManager.i.GetText("RECEIVING");
 		}
 

@@ -202,7 +202,7 @@ public class GameController : MonoBehaviour
 			CommonScript.i.games = 1;
 			CommonScript.i.sets = 1;
 		}
-		CommonScript.i.startMode = 0;
+		CommonScript.i.startMode = MenuController.MODE_MAIN_MENU;
 		ambientCrowd = GetComponent<AudioSource>();
 		introTableAlpha = introTable.GetComponent<tk2dAlphaControl>();
 		introLogoAlpha = introTable.transform.Find("logo").gameObject.GetComponent<tk2dAlphaControl>();
@@ -461,7 +461,7 @@ public class GameController : MonoBehaviour
 			ball.SetTarget(machineBallSpawn.position, baseLine1 + Vector3.forward * 2f, 2f, BallType.FOREHAND, ball.targetRect);
 			ball.simulateBall = true;
 			player.canPlay = true;
-			player.playerState = 4;
+			player.playerState = Player.STATE_RECEIVING_RETURN;
 		} else if (Input.GetKeyDown(KeyCode.Escape)) {
 			if (intro && !CR_skipIntro) {
 				StartCoroutine(SkipIntro());
@@ -628,7 +628,7 @@ public class GameController : MonoBehaviour
 		setScore = new int[2][];
 		setScore[0] = new int[6];
 		setScore[1] = new int[6];
-		servingSide = 0;
+		servingSide = LEFT;
 		servingPlayer = AI;
 		UpdateScoreTxt();
 		if (CommonScript.i.training) {
@@ -739,9 +739,9 @@ public class GameController : MonoBehaviour
 				}
 			}
 			
-			if (interruption == 0 || interruption == 1) {
+			if (interruption == INT_NET || interruption == INT_OUT) {
 				SetGameMessage("GAME " + playerName[pointLosser]);
-			} else if (interruption == 2) {
+			} else if (interruption == INT_MISS) {
 				SetGameMessage("GAME " + playerName[pointWinner]);
 			}
 			setScore[setWinner][actualSet]++;
@@ -1172,19 +1172,19 @@ public class GameController : MonoBehaviour
 				if (tStage == 0) {
 					zDist = serviceLine2.z * 0.5f;
 					ball.targetRect = new Rect(leftSideLine.x, serviceLine2.z - zDist, xWidth, zDist);
-					servingSide = 0;
+					servingSide = LEFT;
 				} else if (tStage == 1) {
 					zDist = serviceLine2.z * 0.3f;
 					ball.targetRect = new Rect(leftSideLine.x, serviceLine2.z - zDist, xWidth, zDist);
-					servingSide = 0;
+					servingSide = LEFT;
 				} else if (tStage == 2) {
 					zDist = serviceLine2.z * 0.5f;
 					ball.targetRect = new Rect(0, serviceLine2.z - zDist, xWidth, zDist);
-					servingSide = 1;
+					servingSide = RIGHT;
 				} else if (tStage == 3) {
 					zDist = serviceLine2.z * 0.3f;
 					ball.targetRect = new Rect(0, serviceLine2.z - zDist, xWidth, zDist);
-					servingSide = 1;
+					servingSide = RIGHT;
 				}
 			} else if (playerStat == 1) {
 				float xWidth = rightSideLine.x * 0.5f;
@@ -1192,16 +1192,16 @@ public class GameController : MonoBehaviour
 				animatedTarget = false;
 				if (tStage == 0) {
 					ball.targetRect = new Rect(leftSideLine.x, serviceLine2.z - zDist, xWidth, zDist);
-					servingSide = 0;
+					servingSide = LEFT;
 				} else if (tStage == 1) {
 					ball.targetRect = new Rect(leftSideLine.x + xWidth, serviceLine2.z - zDist, xWidth, zDist);
-					servingSide = 0;
+					servingSide = LEFT;
 				} else if (tStage == 2) {
 					ball.targetRect = new Rect(0, serviceLine2.z - zDist, xWidth, zDist);
-					servingSide = 1;
+					servingSide = RIGHT;
 				} else if (tStage == 3) {
 					ball.targetRect = new Rect(xWidth, serviceLine2.z - zDist, xWidth, zDist);
-					servingSide = 1;
+					servingSide = RIGHT;
 				}
 			} else if (playerStat == 2) {
 				float xWidth = rightSideLine.x * 0.5f;
@@ -1209,16 +1209,16 @@ public class GameController : MonoBehaviour
 				animatedTarget = false;
 				if (tStage == 0) {
 					ball.targetRect = new Rect(leftSideLine.x, serviceLine2.z - zDist, xWidth, zDist);
-					servingSide = 0;
+					servingSide = LEFT;
 				} else if (tStage == 1) {
 					ball.targetRect = new Rect(leftSideLine.x + xWidth, serviceLine2.z - zDist, xWidth, zDist);
-					servingSide = 0;
+					servingSide = LEFT;
 				} else if (tStage == 2) {
 					ball.targetRect = new Rect(0, serviceLine2.z - zDist, xWidth, zDist);
-					servingSide = 1;
+					servingSide = RIGHT;
 				} else if (tStage == 3) {
 					ball.targetRect = new Rect(xWidth, serviceLine2.z - zDist, xWidth, zDist);
-					servingSide = 1;
+					servingSide = RIGHT;
 				}
 			} else if (playerStat == 3) {
 				float xWidth = rightSideLine.x * 0.5f;
@@ -1226,16 +1226,16 @@ public class GameController : MonoBehaviour
 				animatedTarget = false;
 				if (tStage == 0) {
 					ball.targetRect = new Rect(leftSideLine.x, serviceLine2.z - zDist, xWidth, zDist);
-					servingSide = 0;
+					servingSide = LEFT;
 				} else if (tStage == 1) {
 					ball.targetRect = new Rect(leftSideLine.x + xWidth, serviceLine2.z - zDist, xWidth, zDist);
-					servingSide = 0;
+					servingSide = LEFT;
 				} else if (tStage == 2) {
 					ball.targetRect = new Rect(0, serviceLine2.z - zDist, xWidth, zDist);
-					servingSide = 1;
+					servingSide = RIGHT;
 				} else if (tStage == 3) {
 					ball.targetRect = new Rect(xWidth, serviceLine2.z - zDist, xWidth, zDist);
-					servingSide = 1;
+					servingSide = RIGHT;
 				}
 			} else if (playerStat == 4) {
 				float xWidth = rightSideLine.x * 0.25f;
@@ -1243,16 +1243,16 @@ public class GameController : MonoBehaviour
 				animatedTarget = false;
 				if (tStage == 0) {
 					ball.targetRect = new Rect(leftSideLine.x, serviceLine2.z - zDist, xWidth, zDist);
-					servingSide = 0;
+					servingSide = LEFT;
 				} else if (tStage == 1) {
 					ball.targetRect = new Rect(xWidth * -1f, serviceLine2.z - zDist, xWidth, zDist);
-					servingSide = 0;
+					servingSide = LEFT;
 				} else if (tStage == 2) {
 					ball.targetRect = new Rect(0, serviceLine2.z - zDist, xWidth, zDist);
-					servingSide = 1;
+					servingSide = RIGHT;
 				} else if (tStage == 3) {
 					ball.targetRect = new Rect(rightSideLine.x - xWidth, serviceLine2.z - zDist, xWidth, zDist);
-					servingSide = 1;
+					servingSide = RIGHT;
 				}
 			}
 		} else if (tType == 2) {
@@ -1266,10 +1266,10 @@ public class GameController : MonoBehaviour
 				if (tStage >= 0 && tStage < 5) {
 					zDist = baseLine2.z - serviceLine2.z;
 					ball.targetRect = new Rect(leftSideLine.x, serviceLine2.z, xWidth, zDist);
-				} else if (tStage >= 5 && tStage < SND_30_40) {
+				} else if (tStage >= 5 && tStage < 10) {
 					zDist = serviceLine2.z;
 					ball.targetRect = new Rect(leftSideLine.x, 0f, xWidth, zDist);
-				} else if (tStage >= SND_30_40) {
+				} else if (tStage >= 10) {
 					zDist = baseLine2.z - serviceLine2.z;
 					ball.targetRect = new Rect(leftSideLine.x, serviceLine2.z - zDist * 0.5f, xWidth, zDist);
 				}
@@ -1280,10 +1280,10 @@ public class GameController : MonoBehaviour
 				if (tStage >= 0 && tStage < 5) {
 					zDist = (baseLine2.z - serviceLine2.z) * 0.5f;
 					ball.targetRect = new Rect(leftSideLine.x, baseLine2.z - zDist, xWidth, zDist);
-				} else if (tStage >= 5 && tStage < SND_30_40) {
+				} else if (tStage >= 5 && tStage < 10) {
 					zDist = serviceLine2.z * 0.5f;
 					ball.targetRect = new Rect(leftSideLine.x, serviceLine2.z - zDist, xWidth, zDist);
-				} else if (tStage >= SND_30_40) {
+				} else if (tStage >= 10) {
 					zDist = (baseLine2.z - serviceLine2.z) * 0.5f;
 					ball.targetRect = new Rect(leftSideLine.x, serviceLine2.z - zDist * 0.5f, xWidth, zDist);
 				}
@@ -1293,9 +1293,9 @@ public class GameController : MonoBehaviour
 				animatedTarget = false;
 				if (tStage >= 0 && tStage < 5) {
 					ball.targetRect = new Rect(leftSideLine.x, serviceLine2.z, xWidth, zDist);
-				} else if (tStage >= 5 && tStage < SND_30_40) {
+				} else if (tStage >= 5 && tStage < 10) {
 					ball.targetRect = new Rect(rightSideLine.x - xWidth, serviceLine2.z, xWidth, zDist);
-				} else if (tStage >= SND_30_40) {
+				} else if (tStage >= 10) {
 					ball.targetRect = new Rect(xWidth * -0.5f, serviceLine2.z, xWidth, zDist);
 				}
 			} else if (playerStat == 3) {
@@ -1304,9 +1304,9 @@ public class GameController : MonoBehaviour
 				animatedTarget = false;
 				if (tStage >= 0 && tStage < 5) {
 					ball.targetRect = new Rect(leftSideLine.x, 0f, xWidth, zDist);
-				} else if (tStage >= 5 && tStage < SND_30_40) {
+				} else if (tStage >= 5 && tStage < 10) {
 					ball.targetRect = new Rect(rightSideLine.x - xWidth, 0f, xWidth, zDist);
-				} else if (tStage >= SND_30_40) {
+				} else if (tStage >= 10) {
 					ball.targetRect = new Rect(xWidth * -0.5f, 0f, xWidth, zDist);
 				}
 			} else if (playerStat == 4) {
@@ -1315,9 +1315,9 @@ public class GameController : MonoBehaviour
 				animatedTarget = false;
 				if (tStage >= 0 && tStage < 5) {
 					ball.targetRect = new Rect(leftSideLine.x, serviceLine2.z, xWidth, zDist);
-				} else if (tStage >= 5 && tStage < SND_30_40) {
+				} else if (tStage >= 5 && tStage < 10) {
 					ball.targetRect = new Rect(rightSideLine.x - xWidth, serviceLine2.z, xWidth, zDist);
-				} else if (tStage >= SND_30_40) {
+				} else if (tStage >= 10) {
 					ball.targetRect = new Rect(xWidth * -0.5f, serviceLine2.z, xWidth, zDist);
 				}
 			}
@@ -1423,14 +1423,14 @@ public class GameController : MonoBehaviour
 				ball.SetTarget(machineBallSpawn.position, baseLine1 + Vector3.forward * 2f + Vector3.left * leftSideLine.x * 0.8f * speedSide, 2f, BallType.FOREHAND, ball.targetRect);
 				ball.simulateBall = true;
 				player.canPlay = true;
-				player.playerState = 4;
+				player.playerState = Player.STATE_RECEIVING_RETURN;
 			} else {
 				//endurance or accuracy
 				ball.PlaceBall(machineBallSpawn);
 				ball.SetTarget(machineBallSpawn.position, baseLine1 + Vector3.forward * 2f, 2f, BallType.FOREHAND, ball.targetRect);
 				ball.simulateBall = true;
 				player.canPlay = true;
-				player.playerState = 4;
+				player.playerState = Player.STATE_RECEIVING_RETURN;
 			}
 		}
 	}
@@ -1444,7 +1444,7 @@ public class GameController : MonoBehaviour
 			ball.SetTarget(machineBallSpawn.position, baseLine1 + Vector3.forward * 2f, 2f, BallType.FOREHAND, ball.targetRect);
 			ball.simulateBall = true;
 			player.canPlay = true;
-			player.playerState = 4;
+			player.playerState = Player.STATE_RECEIVING_RETURN;
 		} else if (CommonScript.i.trainingType == 2) {
 			//endurance
 			yield return new WaitForSeconds(0.75f);
@@ -1452,7 +1452,7 @@ public class GameController : MonoBehaviour
 			ball.SetTarget(machineBallSpawn.position, baseLine1 + Vector3.forward * 2f + Vector3.left * UnityEngine.Random.Range(leftSideLine.x * 0.8f, rightSideLine.x * 0.8f), 2f, BallType.FOREHAND, ball.targetRect);
 			ball.simulateBall = true;
 			player.canPlay = true;
-			player.playerState = 4;
+			player.playerState = Player.STATE_RECEIVING_RETURN;
 		} else if (CommonScript.i.trainingType == 3) {
 			//speed
 			yield return new WaitForSeconds(0.75f);
@@ -1460,7 +1460,7 @@ public class GameController : MonoBehaviour
 			ball.SetTarget(machineBallSpawn.position, baseLine1 + Vector3.forward * 2f + Vector3.left * leftSideLine.x * UnityEngine.Random.Range(0f, 0.8f) * speedSide, 2f, BallType.FOREHAND, ball.targetRect);
 			ball.simulateBall = true;
 			player.canPlay = true;
-			player.playerState = 4;
+			player.playerState = Player.STATE_RECEIVING_RETURN;
 		}
 	}
 

@@ -196,14 +196,14 @@ public class Player : MonoBehaviour{
 			baseLineReceiveZ = gameController.baseReceiveLineZ2;
 			netReceiveZ = 1f;
 			SetFocusWeight(0.9f, gameController.player.transform);
-			serveLineReceiveZ = gameController.courtRect[2].height;
+			serveLineReceiveZ = gameController.courtRect[GameController.RECT_PLAYER_SERVE_LEFT].height;
 			mMotionController._Animator.SetFloat("RunSpeedMultiplier", runSpeed);
 		} else {
 			ballTarget = transform.parent.Find("court/ballTarget");
 			baseLineReceiveZ = gameController.baseReceiveLineZ1;
 			netReceiveZ = -2f;
 			SetFocusWeight(0.9f, gameController.playerAI.transform);
-			serveLineReceiveZ = gameController.courtRect[4].y;
+			serveLineReceiveZ = gameController.courtRect[GameController.RECT_AI_SERVE_LEFT].y;
 			mMotionController._Animator.SetFloat("RunSpeedMultiplier", runSpeed);
 		}
 	}
@@ -284,7 +284,7 @@ public class Player : MonoBehaviour{
 				gameController.playerAI.mMotionController.ClearTargetRotation();
 				gameController.SetCrowdVolume(0.1f);
 				if (gameController.tutorialActive && gameController.tutorial.step == 0) gameController.tutorial.gameObject.SetActive(true);
-			} else if (AI && playerState == STATE_WAIT_FOR_SERVE_INPUT && gameController.servingPlayer == 1 && !gameController.player.mMotionController.IsTargetMovementSet) {
+			} else if (AI && playerState == STATE_WAIT_FOR_SERVE_INPUT && gameController.servingPlayer == GameController.AI && !gameController.player.mMotionController.IsTargetMovementSet) {
 				CalculateServingAngles();
 				tennisShotsBaseLayer.SELECTED_PHASE = 88710;
 				mMotionController.ActivateMotion(tennisShotsBaseLayer);
@@ -511,7 +511,7 @@ public class Player : MonoBehaviour{
 			}
 
 			Rect rect = activeRect;
-			if (CommonScript.i.training) rect = gameController.courtRect[0];
+			if (CommonScript.i.training) rect = gameController.courtRect[GameController.RECT_PLAYER];
 
 			ballTarget.position = new Vector3(gameController.ball.transform.position.x + (aimX * 2 / Screen.width) * (rect.width * 0.5f), 0f, (rect.y + rect.height * 0.5f) + UnityEngine.Random.Range(0f, rect.height * 0.25f) + ((aimY * 2) / Screen.height) * (rect.height * 0.25f));
 			if (fieldPos == FieldPos.NET) {
@@ -552,7 +552,7 @@ public class Player : MonoBehaviour{
 			gameController.playerAI.playerState = STATE_RECEIVING_RETURN;
 			gameController.player.playerState = STATE_WAITING_FOR_RETURN;
 			if (!CommonScript.i.training) {
-				gameController.playerAI.activeRect = gameController.courtRect[1];	
+				gameController.playerAI.activeRect = gameController.courtRect[GameController.RECT_AI];	
 			}
 		} else {
 			updateIK = false;
@@ -606,7 +606,7 @@ public class Player : MonoBehaviour{
 			gameController.playerAI.playerState = STATE_WAITING_FOR_RETURN;
 			gameController.player.playerState = STATE_RECEIVING_RETURN;
 			if (!CommonScript.i.training) {
-				gameController.player.activeRect = gameController.courtRect[0];	
+				gameController.player.activeRect = gameController.courtRect[GameController.RECT_PLAYER];	
 			}
 		}
 
@@ -621,7 +621,7 @@ public class Player : MonoBehaviour{
 
 		if (!AI) {
 			Rect rect = activeRect;
-			if (CommonScript.i.training) rect = gameController.courtRect[gameController.servingSide == 0 ? 2 : 3];
+			if (CommonScript.i.training) rect = gameController.courtRect[gameController.servingSide == GameController.LEFT ? GameController.RECT_PLAYER_SERVE_LEFT : GameController.RECT_PLAYER_SERVE_RIGHT];
 			if (gameController.tutorialActive && gameController.tutorial.step == 2) {
 				ballTarget.position					= new Vector3(rect.x + 0.1f, 0f, rect.y + rect.height - 0.1f);
 				gameController.ball.SetTarget(gameController.ball.transform.position, ballTarget.position, gameController.ball.transform.position.y, BallType.SERVE, activeRect, serveBoost + 0.2f);
@@ -644,7 +644,7 @@ public class Player : MonoBehaviour{
 			gameController.playerAI.playerState = STATE_RECEIVING_SERVE;
 			gameController.player.playerState = STATE_WAITING_FOR_RETURN;
 			if (!CommonScript.i.training) {
-				gameController.playerAI.activeRect = gameController.courtRect[1];	
+				gameController.playerAI.activeRect = gameController.courtRect[GameController.RECT_AI];	
 			}
 			gameController.sprBallGlow.gameObject.SetActive(false);
 			gameController.sprBallGlow.color = new Color(0f, 1f, 0f, 0f);
@@ -658,7 +658,7 @@ public class Player : MonoBehaviour{
 			gameController.player.playerState = STATE_RECEIVING_SERVE;
 			gameController.playerAI.playerState = STATE_WAITING_FOR_RETURN;
 			if (!CommonScript.i.training) {
-				gameController.player.activeRect = gameController.courtRect[0];	
+				gameController.player.activeRect = gameController.courtRect[GameController.RECT_PLAYER];	
 			}
 		}
 
@@ -759,16 +759,16 @@ public class Player : MonoBehaviour{
 
 		if (AI) {
 			if (!CommonScript.i.training) {
-				if (gameController.servingSide == 0) {
-					activeRect = gameController.courtRect[4];
+				if (gameController.servingSide == GameController.LEFT) {
+					activeRect = gameController.courtRect[GameController.RECT_AI_SERVE_LEFT];
 				} else {
-					activeRect = gameController.courtRect[5];
+					activeRect = gameController.courtRect[GameController.RECT_AI_SERVE_RIGHT];
 				}
 			}
 		} else {
-			if (gameController.servingSide == 0) {
+			if (gameController.servingSide == GameController.LEFT) {
 				if (!CommonScript.i.training) {
-					activeRect = gameController.courtRect[2];
+					activeRect = gameController.courtRect[GameController.RECT_PLAYER_SERVE_LEFT];
 				}
 				Vector2 pLeft				= new Vector2(gameController.leftSideLine.x, gameController.serviceLine2.z);
 				Vector2 pRight				= new Vector2(gameController.rightCenterLine.x, gameController.serviceLine2.z);
@@ -779,7 +779,7 @@ public class Player : MonoBehaviour{
 				minServeAngle = maxServeAngle - Vector2.Angle(vec1, vec2);
 			} else {
 				if (!CommonScript.i.training) {
-					activeRect = gameController.courtRect[3];
+					activeRect = gameController.courtRect[GameController.RECT_PLAYER_SERVE_RIGHT];
 				}
 				Vector2 pLeft				= new Vector2(gameController.leftCenterLine.x, gameController.serviceLine2.z);
 				Vector2 pRight				= new Vector2(gameController.rightSideLine.x, gameController.serviceLine2.z);

@@ -211,10 +211,10 @@ public class Ball : MonoBehaviour {
 		UpdateBall (  );
 		UpdateShadow ( );
 
-		if ( ! IsBallInRect ( gameController.courtRect[6] ) ) {
+		if ( ! IsBallInRect ( gameController.courtRect[GameController.RECT_ACTIVE_COURT] ) ) {
 			if ( ! gameController.gameInterrupted ) {
 				if (! CommonScript.i.training || CommonScript.i.trainingType == 1 ) {
-					StartCoroutine ( gameController.GameInterruption( 1f, 2 ) );
+					StartCoroutine ( gameController.GameInterruption( 1f, GameController.INT_MISS ) );
 				}
 				   
 				gameController.AddTempBall ( this );
@@ -272,7 +272,7 @@ public class Ball : MonoBehaviour {
 					if ( ballType == BallType.SERVE) {
 						if ( ! gameController.gameInterrupted ) {						
 							if ( !CommonScript.i.training || CommonScript.i.trainingType == 1 ) {
-								StartCoroutine( gameController.GameInterruption ( 0.5f, 3));
+								StartCoroutine( gameController.GameInterruption ( 0.5f, GameController.INT_FAULT));
 							}
 							Debug.Log("adding temp ball SERVE FAULT");
 							gameController.AddTempBall ( this );
@@ -289,14 +289,14 @@ public class Ball : MonoBehaviour {
 							gameController.SetGameMessage ( "OUT" );
 							Debug.Log("adding temp ball OUT");
 							if ( !CommonScript.i.training || CommonScript.i.trainingType == 1 ) {
-								StartCoroutine( gameController.GameInterruption ( 0.5f, 1));
+								StartCoroutine( gameController.GameInterruption ( 0.5f, GameController.INT_OUT));
 							}
 							gameController.AddTempBall ( this );
 
 							if ( CommonScript.i.training ) {
 								gameController.StartCoroutine ( gameController.RetryTrainingTarget() );
 							} else {
-								gameController.PlayRefereeSounds(23);
+								gameController.PlayRefereeSounds(GameController.SND_OUT);
 							}
 						}
 					}
@@ -315,7 +315,7 @@ public class Ball : MonoBehaviour {
 			if ( contacts >= 2 ) {
 				if ( ! gameController.gameInterrupted ) {
 					if ( !CommonScript.i.training || CommonScript.i.trainingType == 1 ) {
-						StartCoroutine( gameController.GameInterruption ( 0.2f, 2));
+						StartCoroutine( gameController.GameInterruption ( 0.2f, GameController.INT_MISS));
 					}
 					gameController.AddTempBall ( this );
 				}
@@ -358,9 +358,9 @@ public class Ball : MonoBehaviour {
 
 					if ( !CommonScript.i.training || CommonScript.i.trainingType == 1 ) {
 						if ( ballType == BallType.SERVE ) {
-							StartCoroutine( gameController.GameInterruption ( 0.5f, 3));
+							StartCoroutine( gameController.GameInterruption ( 0.5f, GameController.INT_FAULT));
 						} else {
-							StartCoroutine( gameController.GameInterruption ( 0.5f, 0));
+							StartCoroutine( gameController.GameInterruption ( 0.5f, GameController.INT_NET));
 						}
 					}
 
@@ -435,7 +435,7 @@ public class Ball : MonoBehaviour {
 			}
       
 			if ( !CommonScript.i.training || CommonScript.i.trainingType == 1 ) {
-				StartCoroutine( gameController.GameInterruption ( 0.1f, 2));
+				StartCoroutine( gameController.GameInterruption ( 0.1f, GameController.INT_MISS));
 			}
 			
 			gameController.AddTempBall ( this );
