@@ -324,11 +324,11 @@ public class MenuController : MonoBehaviour
 			}
 		}
 
-		int slamCount=12;
+		int slamCupID=12;
 		foreach(Transform slam in careerBtns.Find("slam_buttons")){
 			scriptCup.Add(slam.gameObject.GetComponent<ScriptCup>());
-			scriptCup[scriptCup.Count-1].UpdateValues(CommonScript.i.cupData[slamCount],slamCount);
-			slamCount++;
+			scriptCup[scriptCup.Count-1].UpdateValues(CommonScript.i.cupData[slamCupID],slamCupID);
+			slamCupID++;
 		}
 
 		careerBtns.localScale=Vector3.one*CommonScript.i.aspectDiff;
@@ -662,7 +662,7 @@ public class MenuController : MonoBehaviour
 	}
 
 	public bool SpinAvailable(){
-		DateTime nextSpin=CommonScript.i.LoadDateTime("lastSpin").AddHours(6);
+		DateTime nextSpin=CommonScript.i.LoadDateTime("lastSpin").AddHours(LuckyWheel.SPIN_HOURS);
 		return nextSpin<DateTime.Now;
 	}
 

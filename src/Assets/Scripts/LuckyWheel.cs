@@ -11,7 +11,7 @@ public class LuckyWheel : MonoBehaviour {
 	public float spinDuration;
 
 	private const int SPIN_ROUNDS = 5;
-	private const int SPIN_HOURS = 6;
+	public const int SPIN_HOURS = 6;
 
 	private int prize;
 	private float startAngle;

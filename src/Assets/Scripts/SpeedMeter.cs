@@ -13,10 +13,10 @@ public class SpeedMeter : MonoBehaviour {
 	{
 		digits = new List<List<GameObject>>();
 		int counter = 0;
-		foreach (Transform es in transform)
+		foreach (Transform digitPlace in transform)
 		{
 			digits.Add(new List<GameObject>());
-			foreach (Transform d in es)
+			foreach (Transform d in digitPlace)
 			{
 				digits[counter].Add(d.gameObject);
 			}
