@@ -46,6 +46,8 @@ namespace Tests
 		public void TiersAndSlamsUnlockByTheCupsWon () {
 			NewPlayer();
 			Assert.Equal(0, Common.GetLockedCupTier());
+			Do("MenuController.CareerClicked", "MenuController.CareerNext", "MenuController.BackClicked", "MenuController.CareerClicked");
+			Assert.Equal("page_indicator_select", Menu.careerScroll.Find("1").GetComponent<tk2dSprite>().spriteName);
 			Won(0, 1, 2);
 			Assert.All(Enumerable.Range(4, 4), c => Assert.Equal(0, PlayerPrefs.GetInt("cup" + c + "_locked")));
 			Assert.Equal(1, PlayerPrefs.GetInt("cup8_locked"));

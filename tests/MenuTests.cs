@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Example;
 using UnityEngine;
 using Xunit;
 
@@ -44,6 +45,9 @@ namespace Tests
 			DailyRewardItem[] days = Menu.dailyReward.GetComponentsInChildren<DailyRewardItem>();
 			Assert.True(days[0].claimed.activeSelf && !days[0].unclaimed.activeSelf);
 			Assert.True(days[1].unclaimed.activeSelf && !days[2].unclaimed.activeSelf);
+			Common.SaveDateTime("lastReward", DateTime.Now.AddYears(-1));
+			Restart();
+			Assert.True(Menu.dailyReward.gameObject.activeSelf);
 		}
 
 		[Fact]
@@ -117,6 +121,10 @@ namespace Tests
 			Do("Customize.WristbandNext", "Customize.SkinNext");
 			Assert.Equal(Common.shirtColors[1], Pixel(2));
 			Assert.Equal(Common.skinColors[1], Pixel(6));
+			float x = customize.transform.localPosition.x;
+			customize.DeactivateScroll();
+			GameHost.Swipe(-600, 0);
+			Assert.Equal(x, customize.transform.localPosition.x);
 		}
 
 		[Fact]

@@ -361,6 +361,8 @@ public class MenuController : MonoBehaviour
 			careerBtns.gameObject.SetActive(true);
 			careerPage=0;
 			careerNext.gameObject.SetActive(true);
+			careerScroll.transform.Find("1").gameObject.GetComponent<tk2dSprite>().SetSprite("page_indicator_select");
+			careerScroll.transform.Find("2").gameObject.GetComponent<tk2dSprite>().SetSprite("page_indicator_unselect");
 			careerScroll.gameObject.SetActive(true);
 			mode=MODE_CAREER;
 
@@ -667,6 +669,6 @@ public class MenuController : MonoBehaviour
 	}
 
 	public bool RewardAvailable(){
-		return (CommonScript.i.LoadDateTime("lastReward").Day!=DateTime.Now.Day || CommonScript.i.LoadDateTime("lastReward").Month!=DateTime.Now.Month);
+		return CommonScript.i.LoadDateTime("lastReward").Date!=DateTime.Now.Date;
 	}
 }

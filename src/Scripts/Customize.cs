@@ -19,7 +19,7 @@ public class Customize : MonoBehaviour
     [HideInInspector] public float menuScrollAnim;
 
     private float scrollDumper;
-    private bool updateScroll;
+    private bool updateScroll = true;
 
     [HideInInspector] public Vector2 touchPos;
     [HideInInspector] public Vector2 lastTouchPos;
@@ -73,6 +73,7 @@ public class Customize : MonoBehaviour
 
     void UpdateMenuScroll()
     {
+        if (!updateScroll) return;
         if (touchPos.x >= 0 && lastTouchPos.x >= 0)
         {
             scrollDumper = 100 + 10;
