@@ -369,6 +369,7 @@ namespace Example
 			game.messageTxt.gameObject.AddComponent<tk2dTextMesh>();
 			game.scoreMessage = Add<AnimatedUI>("scoreMessage", ui);
 			game.scoreMessage.gameObject.AddComponent<tk2dSprite>();
+			game.scoreMessage.disableAfterHide = true;
 			game.scoreMessageTxt = Text("txtScoreMessage", game.scoreMessage.transform);
 
 			game.coinToss = Hidden("coinToss", ui);

@@ -80,6 +80,18 @@ namespace Tests
 			Do("swipe=-600,600");
 			Assert.Equal(3, Match.tutorial.step);
 			Assert.Equal(BallType.SERVE, Match.ball.ballType);
+			for (int i = 0; i < 40 && Match.player.playerState != Player.STATE_WAIT_FOR_SERVE_INPUT; i++) GameHost.Play(0.5f);
+			GameHost.Swipe(0, 400);
+			for (int i = 0; i < 100 && Match.tutorial.step != 6; i++) GameHost.Play(0.2f);
+			GameHost.Swipe(0, 600);
+			GameHost.Play(0.1f);
+			// The swipe resumes the game over 0.3 s.
+			Assert.InRange(Time.timeScale, 0.1f, 0.99f);
+			// The hit of the stroke, at the racket: the tutorial's shot keeps its boost (1.3 for a new player, gravity by 1.1).
+			Match.ball.transform.position = Match.player.hitPoint.position;
+			Match.player.BallHit(1);
+			Assert.Equal(8, Match.tutorial.step);
+			Assert.Equal(1.43f, Match.ball.gravityCoef, 3);
 			Do("key=E", "Result.Continue", "MenuController.StartQuickGame", "QuickMatch.Play", "wait=3");
 			Assert.False(Match.tutorialActive);
 			Assert.True(Shows("KOV"));
@@ -91,6 +103,8 @@ namespace Tests
 			Do("MenuController.StartQuickGame", "QuickMatch.Play", "key=Escape");
 			Assert.True(Match.coinToss.activeSelf);
 			Toss(false);
+			Do("wait=4");
+			Assert.Equal(0, Match.cmBrain.m_DefaultBlend.m_Time);
 			Do("key=Escape");
 			Assert.True(Match.pauseMenu.activeSelf && Match.paused);
 			Assert.Equal(0, Time.timeScale);
@@ -120,8 +134,11 @@ namespace Tests
 			Point(false);
 			Point(false);
 			Assert.Equal("DEUCE", Match.scoreMessageTxt.text);
+			Do("wait=1");
 			Point(true);
 			Assert.Equal("AD", Match.strScore[Match.score[0]]);
+			Do("wait=1");
+			Assert.False(Shows("DEUCE"));
 			Point(false);
 			Assert.Equal(new int[] { 3, 3 }, Match.score);
 			Point(false, GameController.INT_OUT);
@@ -172,6 +189,9 @@ namespace Tests
 			Do("swipe=1500,400", "wait=3");
 			Assert.Equal(1, Match.faults);
 			Assert.Equal(score, Match.score);
+			TempBall[] outBalls = Object.FindObjectsOfType<TempBall>();
+			Assert.NotEmpty(outBalls);
+			Assert.All(outBalls, b => Assert.True(Match.courtBounds[Common.activeCourt].Contains(new Vector2(b.transform.position.x, b.transform.position.z))));
 		}
 
 		[Fact]

@@ -170,13 +170,14 @@ namespace UnityEngine
 				DisableTree(go);
 				OnDestroyTree(go);
 				if ((object)go.transform.parentRef != null) go.transform.parentRef.children.Remove(go.transform);
-			} else {
-				Component c = (Component)o;
+			} else if (o is Component c) {
 				c.pendingDestroy = true;
 				Sync(c);
 				if (c.awoken && c is MonoBehaviour mb) Call(mb, MessagesOf(mb).onDestroy);
 				c.destroyed = true;
 				c.go.components.Remove(c);
+			} else {
+				o.destroyed = true;
 			}
 		}
 

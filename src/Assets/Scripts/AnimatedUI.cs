@@ -74,9 +74,9 @@ public class AnimatedUI : MonoBehaviour {
 		if(disableAfterHide){
 			disable = true;
 		}
-		if(moveOnHide){
+		if(moveOnHide || disable){
 			startPos = transform.localPosition;
-			targetPos = defaultPos + hidePos;
+			targetPos = moveOnHide ? defaultPos + hidePos : startPos;
 			animationDuration = 0.0f;
 			animate = true;
 		}

@@ -162,6 +162,7 @@ public class GameController : MonoBehaviour
 	[HideInInspector] public bool gameInterrupted;
 	GameObject _tmpBall;
 	bool CR_skipIntro;
+	Coroutine CR_introCameras;
 	[HideInInspector] public bool paused;
 	int playerStat;
 	bool animatedTarget;
@@ -253,7 +254,7 @@ public class GameController : MonoBehaviour
 			txtTrainingStatResult.text = LocalizationManager.i.GetText("TRAINING_" + (CommonScript.i.trainingType + 1));
 			StartNewMatch();
 			GoToss();
-			StartCoroutine(IntroCameras());
+			CR_introCameras = StartCoroutine(IntroCameras());
 		} else {
 			player.gameObject.SetActive(true);
 			playerAI.gameObject.SetActive(false);
@@ -261,7 +262,7 @@ public class GameController : MonoBehaviour
 			cmBrain.m_DefaultBlend.m_Time = 5f;
 			StartNewMatch();
 			PreparePlayersForServe();
-			StartCoroutine(IntroCameras());
+			CR_introCameras = StartCoroutine(IntroCameras());
 			MovePlayersToTargetPositions();
 		}
 	}
@@ -532,7 +533,7 @@ public class GameController : MonoBehaviour
 
 	void UpdateTimeScale() {
 		if (Time.timeScale != targetTimeScale) {
-			timeScaleAnimDuration += Time.unscaledDeltaTime / timeScaleTargetAnimDuration;
+			timeScaleAnimDuration += Time.unscaledDeltaTime;
 			Time.timeScale = Mathf.SmoothStep(originalTimeScale, targetTimeScale, timeScaleAnimDuration / timeScaleTargetAnimDuration);
 		}
 	}
@@ -952,7 +953,7 @@ public class GameController : MonoBehaviour
 		yield return StartCoroutine(foreground.Fade(0f, 1f, 0.3f));
 		MovePlayersToTargetPositions();
 		introTable.SetActive(false);
-		StopCoroutine(IntroCameras());
+		StopCoroutine(CR_introCameras);
 		vc[VC_1].m_Priority = 1;
 		vc[VC_2].m_Priority = 1;
 		vc[VC_GAME].m_Priority = 10;

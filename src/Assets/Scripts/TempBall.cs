@@ -32,6 +32,7 @@ public class TempBall : MonoBehaviour
 
     public void UpdateBall()
     {
+        lastPos = transform.position;
         velocityVector += Vector3.down * gravity * Time.deltaTime;
         newPos = transform.position + (velocityVector - shotDirection * shotSpeed) * Time.deltaTime;
         transform.position = newPos;
@@ -41,7 +42,6 @@ public class TempBall : MonoBehaviour
             velocityVector = velocityVector * -0.8f;
             shotSpeed = shotSpeed * 0.95f;
         }
-        lastPos = newPos;
     }
 
     private void CheckCourtBounds()
@@ -76,6 +76,7 @@ public class TempBall : MonoBehaviour
             meshRenderer.material.color = new Color(1, 1, 1, fade);
             yield return new WaitForSeconds(.03f);
         }
+        Destroy(meshRenderer.material);
         Destroy(gameObject);
     }
 }

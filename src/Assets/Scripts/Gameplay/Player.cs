@@ -521,20 +521,14 @@ public class Player : MonoBehaviour{
 					ballTarget.position = new Vector3(rect.x + 0.1f, 0f, rect.y + rect.height - 0.1f);
 					gameController.ball.SetTarget(gameController.ball.transform.position, ballTarget.position, defaultShotHeight - ((aimY * 2) / Screen.height) * 0.2f, ballType, activeRect, shotBoost + 0.3f);
 					gameController.tutorial.NextStep();
-				}
-				
-				if (gameController.tutorialActive && gameController.tutorial.step == 11) {
+				} else if (gameController.tutorialActive && gameController.tutorial.step == 11) {
 					ballTarget.position = new Vector3(rect.x + rect.width - 0.1f, 0f, rect.y + rect.height * 0.3f);
 					gameController.ball.SetTarget(gameController.ball.transform.position, ballTarget.position, defaultShotHeight - ((aimY * 2) / Screen.height) * 0.2f, ballType, activeRect, shotBoost + 0.3f);
 					gameController.tutorial.NextStep();
-				}
-				
-				if (gameController.tutorialActive && gameController.tutorial.step == 16) {
+				} else if (gameController.tutorialActive && gameController.tutorial.step == 16) {
 					ballTarget.position = new Vector3(rect.x + rect.width * 0.7f, 0f, rect.y + rect.height * 0.3f);
 					gameController.ball.SetTarget(gameController.ball.transform.position, ballTarget.position, defaultShotHeight - ((aimY * 2) / Screen.height) * 0.2f, ballType, activeRect, shotBoost + 0.3f);
-				}
-				
-				if (gameController.tutorialActive && gameController.tutorial.step == 19) {
+				} else if (gameController.tutorialActive && gameController.tutorial.step == 19) {
 					ballTarget.position = new Vector3(rect.x + 0.1f, 0f, rect.y + rect.height * 0.9f);
 					gameController.ball.SetTarget(gameController.ball.transform.position, ballTarget.position, defaultShotHeight, ballType, activeRect, shotBoost + 0.3f);
 					gameController.tutorial.NextStep();
